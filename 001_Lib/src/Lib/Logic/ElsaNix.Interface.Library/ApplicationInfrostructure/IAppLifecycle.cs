@@ -1,0 +1,8 @@
+namespace ElsaNix.Library.Interface.ApplicationInfrostructure
+{
+    public interface IAppLifecycle
+    {
+        void OnForeground();
+        void OnBackground();
+    }
+}

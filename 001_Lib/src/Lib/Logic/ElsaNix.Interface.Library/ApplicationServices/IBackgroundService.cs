@@ -1,0 +1,11 @@
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace ElsaNix.Library.Interface
+{
+    public interface IBackgroundService
+    {
+        Task RunAsync(CancellationToken token);
+        void SetStartMessage(IMessage startMessage);
+    }
+}

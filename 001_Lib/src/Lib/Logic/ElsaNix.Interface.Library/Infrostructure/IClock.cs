@@ -1,0 +1,9 @@
+using System;
+
+namespace ElsaNix.Library.Interface
+{
+    public interface IClock
+    {
+        DateTimeOffset Now { get; }
+    }
+}

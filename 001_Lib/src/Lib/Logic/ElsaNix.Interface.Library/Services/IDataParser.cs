@@ -1,0 +1,7 @@
+namespace ElsaNix.Library.Interface
+{
+    public interface IDataParser
+    {
+        IDeviceDataMessage Parse(byte[] reportData);
+    }
+}

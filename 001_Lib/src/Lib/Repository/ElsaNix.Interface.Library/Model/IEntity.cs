@@ -1,0 +1,9 @@
+using System;
+namespace ElsaNix.Library.Interface.Model
+{
+    public interface IEntity
+    {
+        Guid Id { get; set; }
+        bool IsSync { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System.CodeDom.Compiler;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+namespace ElsaNix.Life.Core
+{
+
+    [XamlFilePath("/Users/vsts/agent/2.136.1/work/1/s/ElsaNix.Life.Core/App.xaml")]
+    
+    public partial class App
+    {
+	
+        [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "0.0.0.0")]
+        private void InitializeComponent()
+        {
+            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(App));
+        }
+    }
+}

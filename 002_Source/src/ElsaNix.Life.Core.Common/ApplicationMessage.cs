@@ -1,0 +1,7 @@
+namespace ElsaNix.Life.Core.Common
+{
+    public class ApplicationMessage
+    {
+        public const string NotificationMessage = "ElsaNix Life is collectiong data.";
+    }
+}

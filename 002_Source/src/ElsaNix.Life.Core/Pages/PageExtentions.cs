@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace ElsaNix.Life.Core.Common
+{
+  /// <summary>
+  /// Page extentions
+  /// </summary>
+  public class PageExtentions
+  {
+  }
+}

@@ -1,0 +1,29 @@
+using ElsaNix.Life.Core.Common;
+using ElsaNix.Library.Common;
+using Xamarin.Forms;
+
+namespace ElsaNix.Life.Core.Views
+{
+    public class HistoryPage : ContentPage
+    {
+        public HistoryPage()
+        {
+            string name = Application.Current.GetInstance<IElsaNixLifeSettings>()?.UserInformation?.UserName;
+
+            var webView = new WebView
+            {
+                Source = $"https://history.example/mobileview/#/user/{name}",
+                VerticalOptions = LayoutOptions.FillAndExpand
+            };
+
+
+
+            Content = new StackLayout
+            {
+                Children = { webView }
+            };
+        }
+
+
+    }
+}
