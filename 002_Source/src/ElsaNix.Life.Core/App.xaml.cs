@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -62,6 +63,7 @@ namespace ElsaNix.Life.Core
             Container = Bootstrap();
            
             InitErrorMessageSubscibtion();
+            InitElsaNixLifeServiceSubscibtion();
             InitAuthenticationSubscibtion();
          
             IsInitialized = true;
@@ -137,6 +139,20 @@ namespace ElsaNix.Life.Core
         }
 
 
+
+        private void InitElsaNixLifeServiceSubscibtion()
+        {
+            var messenger = Container.GetInstance<IMessenger>();
+            CancellationTokenSource cancellation = null;
+            messenger.Subscribe<StartElsaNixLifeMessage>(this, (obj, message) =>
+            {
+                cancellation = new CancellationTokenSource();
+                var service = Container.GetInstance<IElsaNixLifeService>();
+                service.SetStartMessage(message);
+                service.RunAsync(cancellation.Token);
+            });
+            messenger.Subscribe<StopElsaNixLifeMessage>(this, (obj, message) => cancellation?.Cancel());
+        }
 
         private void InitAuthenticationSubscibtion()
         {
@@ -241,7 +257,7 @@ namespace ElsaNix.Life.Core
         {
             base.OnSleep();
             Console.WriteLine($"--OnSleeo");
-            Current.GetInstance<IAppLifecycle>().OnForeground();
+            Current.GetInstance<IAppLifecycle>().OnBackground();
         }
 
         protected override void OnResume()

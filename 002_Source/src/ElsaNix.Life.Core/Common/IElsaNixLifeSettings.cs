@@ -1,6 +1,4 @@
 using System;
-using ElsaNix.Library.Core.OAuthAuthentication;
-using ElsaNix.Life.Core.Shared;
 
 namespace ElsaNix.Life.Core.Common
 {

@@ -3,7 +3,6 @@ using System.Reactive;
 using System.Threading;
 using System.Threading.Tasks;
 using ElsaNix.Library.Common;
-using ElsaNix.Library.Common.Extensions;
 using ElsaNix.Library.Common.Helpers;
 using ElsaNix.Library.Common.Interfaces;
 using ElsaNix.Library.Common.Interfaces.Services;

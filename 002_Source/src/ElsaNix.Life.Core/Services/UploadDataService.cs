@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using ElsaNix.Library.Common;
-using ElsaNix.Library.Common.Extensions;
 using ElsaNix.Library.Common.Interfaces;
 using ElsaNix.Library.Common.Interfaces.Services;
 using ElsaNix.Library.Common.Messages;

@@ -158,7 +158,7 @@ namespace ElsaNix.Life.Core.Common
 
         private async Task<UserInformation> ParseUserInformationAsync(HttpClient client, string accessToken)
         {
-            client.BaseAddress = new Uri("https://accounts.example");
+            client.BaseAddress = new Uri(new Uri(this.oAuthSettings.TokenUrl).GetLeftPart(UriPartial.Authority));
             var request = new HttpRequestMessage(HttpMethod.Get, $"/users/me?access_token={accessToken}");
             request.Headers.Add("Authorization", $"Bearer {accessToken}");
             request.Headers.TryAddWithoutValidation("Content-Type", "x-www-form-urlencoded");

@@ -14,6 +14,9 @@ using Plugin.Connectivity.Abstractions;
 using Refit;
 using Xamarin.Forms;
 using IConnectivity = Plugin.Connectivity.Abstractions.IConnectivity;
+using HrInterval = ElsaNix.Library.Models.HrInterval;
+using SessionEvent = ElsaNix.Library.Models.SessionEvent;
+using HueColor = ElsaNix.Library.Models.HueColor;
 
 namespace ElsaNix.Life.Core.Common
 {
@@ -36,7 +39,7 @@ namespace ElsaNix.Life.Core.Common
 
         public IElsaNixLifeRefitApi CreateApi()
         {
-            return RestService.For<IElsaNixLifeRefitApi>(new HttpClient { BaseAddress = new Uri(BaseApiAddress) });
+            return RestService.For<IElsaNixLifeRefitApi>(new HttpClient { BaseAddress = new Uri(BaseApiAddress) }, new RefitSettings(new NewtonsoftJsonContentSerializer()));
         }
 
         public async Task<DefaultResponse> UploadAsync<T>(Session session, IEnumerable<T> entities, CancellationToken token) where T : IEntity, ISessionEntity, new()

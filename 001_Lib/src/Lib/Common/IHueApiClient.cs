@@ -1,0 +1,6 @@
+namespace ElsaNix.Library.Common
+{
+    public interface IHueApiClient
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using ElsaNix.Library.Interface;
+
+namespace ElsaNix.Library.Common.Interfaces.Services
+{
+    public interface IBluetoothService : IBackgroundService
+    {
+        bool IsConnected { get; }
+    }
+}

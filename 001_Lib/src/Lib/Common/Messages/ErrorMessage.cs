@@ -1,0 +1,9 @@
+using ElsaNix.Library.Interface;
+
+namespace ElsaNix.Library.Common.Messages
+{
+    public class ErrorMessage : IMessage
+    {
+        public string Message { get; set; }
+    }
+}

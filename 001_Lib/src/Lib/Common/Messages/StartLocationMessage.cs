@@ -1,0 +1,8 @@
+using ElsaNix.Library.Interface;
+
+namespace ElsaNix.Library.Common.Messages
+{
+    public class StartLocationMessage : IMessage
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ElsaNix.Library.Interface.ApplicationInfrostructure
+{
+    public interface IViewModel
+    {
+    }
+}
