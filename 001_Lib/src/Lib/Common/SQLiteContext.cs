@@ -18,7 +18,7 @@ namespace ElsaNix.Library.Common
 
         public Task InitAsync(string path)
         {
-            this.dataBase = new SQLiteAsyncConnection(path);
+            this.dataBase = new SQLiteAsyncConnection(path, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
             return Task.CompletedTask;
         }
 
@@ -46,12 +46,12 @@ namespace ElsaNix.Library.Common
             return this.dataBase.Table<T>();
         }
 
-        public Task<T> GetMinEntityAsync<T>() where T : IEntity, ISessionEntity, new()
+        public Task<T> GetMinEntityAsync<T>() where T : class, IEntity, ISessionEntity, new()
         {
             return this.dataBase.Table<T>().Where(x => !x.IsSync).OrderBy(x => x.RecivedTime).FirstOrDefaultAsync();
         }
 
-        public Task<List<T>> GetEntitiesAsync<T>(Guid sessionId, int count) where T : IEntity, ISessionEntity, new()
+        public Task<List<T>> GetEntitiesAsync<T>(Guid sessionId, int count) where T : class, IEntity, ISessionEntity, new()
         {
             return this.dataBase.Table<T>().Where(x => !x.IsSync && x.SessionId == sessionId).OrderBy(x => x.RecivedTime).Take(count).ToListAsync();
         }

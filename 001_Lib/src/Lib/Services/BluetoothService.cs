@@ -118,7 +118,7 @@ namespace ElsaNix.Library.Services
         private void OnStatusChanged(ConnectionStatus status)
         {
             this.IsConnected = status == ConnectionStatus.Connected;
-            this.loggingService.Info($"{Tag} {this.device.Name} {status}");
+            this.loggingService.Debug($"{Tag} {this.device.Name} {status}");
 
             this.messenger.Send(new DeviceMessage
             {

@@ -17,8 +17,8 @@ namespace ElsaNix.Library.Common.Interfaces
         Task<int> DeleteAsync<T>(T obj);
         Task<int> DeleteSyncDataAsync();
         AsyncTableQuery<T> Table<T>() where T : new();
-        Task<T> GetMinEntityAsync<T>() where T : IEntity, ISessionEntity, new();
-        Task<List<T>> GetEntitiesAsync<T>(Guid sessionId, int count) where T : IEntity, ISessionEntity, new();
+        Task<T> GetMinEntityAsync<T>() where T : class, IEntity, ISessionEntity, new();
+        Task<List<T>> GetEntitiesAsync<T>(Guid sessionId, int count) where T : class, IEntity, ISessionEntity, new();
         Task<int> UpdateAllAsync(IEnumerable objects);
     }
 }
