@@ -124,7 +124,9 @@ namespace ElsaNix.Life.Core.Common
         {
             if (Device.RuntimePlatform == Device.Android && this.oAuthSettings.IsUsingNativeUI == true)
             {
-                this.settings.OAuthSettings.IsUsingNativeUI = false;
+                var oAuthSettings = this.oAuthSettings;
+                oAuthSettings.IsUsingNativeUI = false;
+                this.settings.OAuthSettings = oAuthSettings;
                 this.InitOAuth2();
                 try
                 {
@@ -133,7 +135,8 @@ namespace ElsaNix.Life.Core.Common
                 catch (Exception e)
                 {
                     this.crashes.TrackError(e);
-                    this.settings.OAuthSettings.IsUsingNativeUI = true;
+                    oAuthSettings.IsUsingNativeUI = true;
+                    this.settings.OAuthSettings = oAuthSettings;
                 }
             }
         }
