@@ -1,0 +1,146 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using ElsaNix.Library.Common.Errors;
+using ElsaNix.Library.Common.Interfaces;
+using ElsaNix.Library.Models;
+using ElsaNix.Library.Services;
+using ElsaNix.Life.Core.Common.Fakes;
+using ElsaNix.Life.Core.ViewModels;
+using ElsaNix.Life.Core.Views;
+using Plugin.Geolocator.Abstractions;
+using Xamarin.Forms;
+using Xunit;
+
+namespace ElsaNix.Life.Tests
+{
+    public class AppTests
+    {
+        [Fact]
+        public void WithoutATokenTheAppStartsOnTheLoginPage()
+        {
+            Support.Settings(signedIn: false);
+            using (new TestApp())
+            {
+                Assert.IsType<LoginPage>(Application.Current.MainPage);
+            }
+        }
+
+        [Fact]
+        public async Task WithATokenTheAppStartsOnTheTabsAndSettingsOpensTheSensorList()
+        {
+            Support.Settings(signedIn: true);
+            using (new TestApp())
+            {
+                var navigation = Assert.IsType<NavigationPage>(Application.Current.MainPage);
+                var tabs = Assert.IsType<MasterPage>(navigation.CurrentPage);
+                Assert.Equal(new[] { "Измерение", "История", "Настройки" }, tabs.Children.Select(x => x.Title));
+                Assert.Equal("https://history.example/mobileview/#/user/alice", ((UrlWebViewSource)((WebView)((StackLayout)((ContentPage)tabs.Children[1]).Content).Children[0]).Source).Url);
+
+                var settingsPage = (ContentPage)tabs.Children[2];
+                ((StackLayout)settingsPage.Content).Children.OfType<Button>().Single(x => x.Text == "Выбрать датчик").SendClicked();
+
+                await Support.Eventually(() => navigation.CurrentPage is DeviceSelectorPage);
+                Assert.NotNull(navigation.CurrentPage.FindByName<ListView>("devicesListView"));
+                await navigation.PopAsync();
+                Assert.Same(tabs, navigation.CurrentPage);
+            }
+        }
+
+        [Fact]
+        public async Task StartRunsMonitoringUntilStop()
+        {
+            var settings = Support.Settings(signedIn: true);
+            settings.HrDeviceUuid = FakeConstants.FakeDeviceId;
+            using (var app = new TestApp())
+            {
+                var context = app.Get<ISQLiteContext>();
+                await context.InitAsync(settings.ConnectionString);
+                await context.InitTablesAsync();
+                var settingsViewModel = (SettingsViewModel)app.Get<ISettingsViewModel>();
+                var mainViewModel = (MainViewModel)app.Get<IMainViewModel>();
+
+                await settingsViewModel.Start().WaitAsync(TimeSpan.FromSeconds(10));
+
+                Assert.True(settingsViewModel.IsWorking.Value);
+                await Support.Eventually(() => mainViewModel.DeviceStatus.Value && mainViewModel.Bpm.Value > 0);
+                Assert.Equal("Fake HR Polar ", mainViewModel.DeviceName.Value);
+                await Support.Eventually(async () => await context.Table<HrInterval>().CountAsync() > 0);
+                Assert.Equal("alice", (await context.Table<Session>().FirstAsync()).UserId);
+
+                await settingsViewModel.Stop().WaitAsync(TimeSpan.FromSeconds(10));
+
+                Assert.False(settingsViewModel.IsWorking.Value);
+                await Support.Eventually(() => !mainViewModel.DeviceStatus.Value);
+            }
+        }
+
+        [Fact]
+        public async Task StartWithoutAChosenSensorAsksForOne()
+        {
+            Support.Settings(signedIn: true);
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                using (var app = new TestApp())
+                {
+                    var settingsViewModel = (SettingsViewModel)app.Get<ISettingsViewModel>();
+
+                    await settingsViewModel.Start();
+
+                    Assert.False(settingsViewModel.IsWorking.Value);
+                }
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Contains("Пожалуйста, выберите подключенное устройство", output.ToString());
+        }
+
+        [Fact]
+        public async Task SleepStopsTheSensorScan()
+        {
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            Support.Settings(signedIn: true);
+            using (var app = new TestApp())
+            {
+                var selector = (DeviceSelectorViewModel)app.Get<IDeviceSelectorViewModel>();
+                selector.LoadDevicesCommand.Execute(null);
+                await Support.Eventually(() => selector.IsScanning.Value);
+
+                app.App.SendSleep();
+
+                Assert.False(selector.IsScanning.Value);
+            }
+        }
+
+        [Fact]
+        public async Task DisabledLocationIsAPermissionError()
+        {
+            var error = await Assert.ThrowsAsync<PermissionException>(() => new PermissionManager(new DisabledGeolocator()).CheckAsync());
+
+            Assert.False(string.IsNullOrEmpty(error.Message));
+        }
+
+        private class DisabledGeolocator : IGeolocator
+        {
+            public event EventHandler<PositionEventArgs> PositionChanged { add { } remove { } }
+
+            public event EventHandler<PositionErrorEventArgs> PositionError { add { } remove { } }
+
+            public bool IsGeolocationAvailable => true;
+
+            public bool IsGeolocationEnabled => false;
+
+            public Task<bool> StartListeningAsync(TimeSpan minimumTime, double minimumDistance, bool includeHeading = false, ListenerSettings listenerSettings = null) => Task.FromResult(false);
+
+            public Task<bool> StopListeningAsync() => Task.FromResult(true);
+        }
+    }
+}
