@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Plugin.Settings.Abstractions;
 
 namespace Plugin.Settings
@@ -90,7 +89,7 @@ namespace Plugin.Settings
 
                 var folder = Path.GetDirectoryName(Path.GetFullPath(this.path));
                 Directory.CreateDirectory(folder);
-                var lines = this.values.Select(pair => pair.Key + "=" + Escape(pair.Value));
+                var lines = this.values.Select(pair => pair.Key + "=" + pair.Value);
                 File.WriteAllLines(this.path, lines);
                 return true;
             }
@@ -114,39 +113,9 @@ namespace Plugin.Settings
                 var split = line.IndexOf('=');
                 if (split > 0)
                 {
-                    this.values[line.Substring(0, split).Trim()] = Unescape(line.Substring(split + 1));
+                    this.values[line.Substring(0, split).Trim()] = line.Substring(split + 1);
                 }
             }
-        }
-
-        private static string Escape(string value)
-        {
-            return value.Replace("\\", "\\\\").Replace("\r", "\\r").Replace("\n", "\\n");
-        }
-
-        private static string Unescape(string value)
-        {
-            if (value.IndexOf('\\') < 0)
-            {
-                return value;
-            }
-
-            var text = new StringBuilder();
-            for (var i = 0; i < value.Length; i++)
-            {
-                var next = i + 1 < value.Length ? value[i + 1] : ' ';
-                if (value[i] == '\\' && (next == '\\' || next == 'n' || next == 'r'))
-                {
-                    i++;
-                    text.Append(next == 'n' ? '\n' : next == 'r' ? '\r' : '\\');
-                }
-                else
-                {
-                    text.Append(value[i]);
-                }
-            }
-
-            return text.ToString();
         }
     }
 }

@@ -124,9 +124,6 @@ namespace Xamarin.Forms.Xaml
                 case StackLayout layout:
                     layout.Children.Add((View)content);
                     break;
-                case TabbedPage tabs:
-                    tabs.Children.Add((Page)content);
-                    break;
                 default:
                     throw new InvalidOperationException($"{target.GetType().Name} takes no content in XAML.");
             }
