@@ -9,21 +9,14 @@ namespace Xamarin.Forms
     {
         private static readonly List<Subscription> Subscriptions = new List<Subscription>();
 
-        public static void Subscribe<TSender, TArgs>(
-            object subscriber, string message, Action<TSender, TArgs> callback, TSender source = null)
+        public static void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback)
             where TSender : class
         {
             var subscription = new Subscription
             {
                 Subscriber = subscriber,
                 Key = Key<TSender, TArgs>(message),
-                Callback = (sender, args) =>
-                {
-                    if (source == null || ReferenceEquals(source, sender))
-                    {
-                        callback((TSender)sender, (TArgs)args);
-                    }
-                }
+                Callback = (sender, args) => callback((TSender)sender, (TArgs)args)
             };
 
             lock (Subscriptions)
