@@ -46,13 +46,27 @@ namespace ElsaNix.Life.Tests
         {
             await this.SaveRrsAsync(0, 800, 810);
 
-            await Support.Eventually(async () => await this.CountAsync<HrInterval>() == 2);
+            Assert.Equal(2, await this.CountAsync<HrInterval>());
             var session = await this.context.Table<Session>().FirstAsync();
             Assert.Equal("alice", session.UserId);
             Assert.Equal("Fake Hr Device", session.HrDeviceMac);
             var intervals = await this.context.Table<HrInterval>().ToListAsync();
             Assert.All(intervals, x => Assert.Equal(session.Id, x.SessionId));
             Assert.Equal(new[] { 800, 810 }, intervals.Select(x => x.Rr).OrderBy(x => x));
+        }
+
+        [Fact]
+        public async Task ADatabaseErrorReachesTheCaller()
+        {
+            var path = Support.TempFile("broken.db3");
+            await new SQLite.SQLiteAsyncConnection(path).CreateTableAsync<Session>();
+            var context = new ElsaNixContext(new LoggingServiceImplementation());
+            await context.InitAsync(path);
+            var message = new DeviceMessage { Message = new HrDeviceDataMessage { Rrs = new List<int> { 800 }, ReceiveTime = this.clock.Now } };
+
+            var saver = new ElsaNixLifeSaver(this.settings, this.clock, context, new LoggingServiceImplementation(), new CrashesImplementation());
+
+            await Assert.ThrowsAsync<SQLite.SQLiteException>(() => saver.SaveAsync(new[] { message }));
         }
 
         [Fact]

@@ -61,10 +61,10 @@ namespace ElsaNix.Life.Core.Common
                 this.latestRrIntervalDateTimeOffset = intervalDateTimeOffset;
             }
 
-            entities.SelectMany(x => x).Select(x => x.SetSession(this.currentSession)) .GroupBy(x => x.GetType().Name).ToList().ForEach(async x =>
+            foreach (var group in entities.SelectMany(x => x).Select(x => x.SetSession(this.currentSession)) .GroupBy(x => x.GetType().Name).ToList())
             {
-                await this.SaveEntitiesAsync(x);
-            });
+                await this.SaveEntitiesAsync(group);
+            }
         }
 
         private async Task UpdateCurrentSessionAsync()
