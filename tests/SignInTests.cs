@@ -46,6 +46,24 @@ namespace ElsaNix.Life.Tests
         }
 
         [Fact]
+        public async Task AFailedUserRequestAfterTheTokenStaysOnTheLoginPage()
+        {
+            using (var server = new Listener(path => path.StartsWith("/oauth2/access_token") ? (200, "{\"access_token\":\"a1\"}") : (500, "{}")))
+            {
+                var settings = SignedOutAt(server.Address);
+                using (var app = new TestApp())
+                {
+                    app.Get<AuthenticationService>().LogIn();
+
+                    await Support.Eventually(() => server.Requests.Count == 2);
+                    await Support.Eventually(() => settings.OAuth2Token == null);
+                    Assert.Null(settings.UserInformation);
+                    Assert.IsType<LoginPage>(Application.Current.MainPage);
+                }
+            }
+        }
+
+        [Fact]
         public async Task AFailedSignInFallsBackOnceAndStaysOnTheLoginPage()
         {
             using (var server = new Listener(path => (500, "{}")))

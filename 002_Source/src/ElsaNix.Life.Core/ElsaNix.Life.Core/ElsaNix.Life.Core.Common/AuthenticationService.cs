@@ -77,7 +77,16 @@ namespace ElsaNix.Life.Core.Common
                 if (e.IsAuthenticated == true)
                 {
                     this.Token = this.ParseToken(e.Account.Properties);
-                    this.UserInformation = await this.ParseUserInformationAsync(new HttpClient(), this.Token.AccessToken);
+                    try
+                    {
+                        this.UserInformation = await this.ParseUserInformationAsync(new HttpClient(), this.Token.AccessToken);
+                    }
+                    catch (Exception ex)
+                    {
+                        this.crashes.TrackError(ex);
+                        this.LogOut();
+                        return;
+                    }
                 }
                 else
                 {
@@ -167,7 +176,7 @@ namespace ElsaNix.Life.Core.Common
             request.Headers.TryAddWithoutValidation("Content-Type", "x-www-form-urlencoded");
 
             var response = client.SendAsync(request);
-            string content = await response.Result.Content.ReadAsStringAsync();
+            string content = await response.Result.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
             return JsonConvert.DeserializeObject<UserInformation>(content, new JsonSerializerSettings()
             {
                 ContractResolver = new CamelCasePropertyNamesContractResolver()
