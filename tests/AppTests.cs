@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ElsaNix.Library.Common.Errors;
 using ElsaNix.Library.Common.Interfaces;
+using ElsaNix.Library.Common.Messages;
+using ElsaNix.Library.Interface;
 using ElsaNix.Library.Models;
 using ElsaNix.Library.Services;
 using ElsaNix.Life.Core.Common.Fakes;
@@ -61,6 +64,8 @@ namespace ElsaNix.Life.Tests
                 await context.InitTablesAsync();
                 var settingsViewModel = (SettingsViewModel)app.Get<ISettingsViewModel>();
                 var mainViewModel = (MainViewModel)app.Get<IMainViewModel>();
+                var events = new List<string>();
+                app.Get<IMessenger>().Subscribe<SessionEventMessage>(events, (obj, message) => events.Add(message.Description));
 
                 await settingsViewModel.Start().WaitAsync(TimeSpan.FromSeconds(10));
 
@@ -73,7 +78,63 @@ namespace ElsaNix.Life.Tests
                 await settingsViewModel.Stop().WaitAsync(TimeSpan.FromSeconds(10));
 
                 Assert.False(settingsViewModel.IsWorking.Value);
+                Assert.Contains("Session Stopped", events);
                 await Support.Eventually(() => !mainViewModel.DeviceStatus.Value);
+            }
+        }
+
+        [Fact]
+        public async Task AFailingDependentServiceStopsMonitoringWithAnAlert()
+        {
+            var settings = Support.Settings(signedIn: true);
+            settings.HrDeviceUuid = FakeConstants.FakeDeviceId;
+            settings.LocationSettings = null;
+            var output = await Support.OutputOfAsync(async app =>
+            {
+                var settingsViewModel = (SettingsViewModel)app.Get<ISettingsViewModel>();
+
+                await settingsViewModel.Start().WaitAsync(TimeSpan.FromSeconds(10));
+
+                await Support.Eventually(() => !settingsViewModel.IsWorking.Value);
+            });
+
+            Assert.Contains("Object reference not set", output);
+        }
+
+        [Fact]
+        public async Task AFreshInstallStoresTheDatabaseVersionSoTheNextStartKeepsTheData()
+        {
+            var settings = Support.Settings(signedIn: true);
+            settings.DatabaseVersion = 0;
+            using (var app = new TestApp())
+            {
+                app.App.SendStart();
+
+                await Support.Eventually(() => File.Exists(settings.ConnectionString));
+                Assert.Equal(app.Get<ISQLiteContext>().CurrentVersion, settings.DatabaseVersion);
+            }
+        }
+
+        [Fact]
+        public async Task ADatabaseThatCannotOpenAtStartIsReported()
+        {
+            var settings = Support.Settings(signedIn: true);
+            settings.ConnectionString = Path.Combine(Support.TempFile("missing"), "test.db3");
+            var errors = new StringWriter();
+            var console = Console.Error;
+            Console.SetError(errors);
+            try
+            {
+                using (var app = new TestApp())
+                {
+                    app.App.SendStart();
+
+                    await Support.Eventually(() => errors.ToString().Contains("[Crashes] SQLite.SQLiteException"));
+                }
+            }
+            finally
+            {
+                Console.SetError(console);
             }
         }
 
@@ -81,26 +142,16 @@ namespace ElsaNix.Life.Tests
         public async Task StartWithoutAChosenSensorAsksForOne()
         {
             Support.Settings(signedIn: true);
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
-            try
+            var output = await Support.OutputOfAsync(async app =>
             {
-                using (var app = new TestApp())
-                {
-                    var settingsViewModel = (SettingsViewModel)app.Get<ISettingsViewModel>();
+                var settingsViewModel = (SettingsViewModel)app.Get<ISettingsViewModel>();
 
-                    await settingsViewModel.Start();
+                await settingsViewModel.Start();
 
-                    Assert.False(settingsViewModel.IsWorking.Value);
-                }
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+                Assert.False(settingsViewModel.IsWorking.Value);
+            });
 
-            Assert.Contains("Пожалуйста, выберите подключенное устройство", output.ToString());
+            Assert.Contains("Пожалуйста, выберите подключенное устройство", output);
         }
 
         [Fact]

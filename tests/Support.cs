@@ -61,6 +61,26 @@ namespace ElsaNix.Life.Tests
         }
 
         public static Task Eventually(Func<bool> condition, int seconds = 10) => Eventually(() => Task.FromResult(condition()), seconds);
+
+        public static async Task<string> OutputOfAsync(Func<TestApp, Task> job)
+        {
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                using (var app = new TestApp())
+                {
+                    await job(app);
+                }
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            return output.ToString();
+        }
     }
 
     internal class TestClock : IClock

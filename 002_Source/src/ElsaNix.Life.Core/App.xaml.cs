@@ -80,8 +80,8 @@ namespace ElsaNix.Life.Core
             if (System.IO.File.Exists(dbPath)&& settings.DatabaseVersion< context.CurrentVersion)
             {
                 System.IO.File.Delete(dbPath);
-                settings.DatabaseVersion = context.CurrentVersion;
             }
+            settings.DatabaseVersion = context.CurrentVersion;
 
                 await context.InitAsync(dbPath);
 
@@ -245,9 +245,16 @@ namespace ElsaNix.Life.Core
             // Handle when your app starts
             base.OnStart();
             InitAppCenter();
-            Task.Run(() => {
-                CheckPremissionsAsync();
-                InitSqlContextAsync();
+            Task.Run(async () => {
+                try
+                {
+                    await CheckPremissionsAsync();
+                    await InitSqlContextAsync();
+                }
+                catch (Exception ex)
+                {
+                    Crashes.TrackError(ex);
+                }
             });
 
 

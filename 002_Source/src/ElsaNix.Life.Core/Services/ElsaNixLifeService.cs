@@ -85,19 +85,34 @@ namespace ElsaNix.Life.Core.Services
             this.loggingService.Debug($"{this.GetType().Name} RunAsync Canceled");
             this.IsWorking.OnNext(false);
             this.loggingService.Debug($"{this.GetType().Name} RunAsync Ended");
+            this.Dispose();
         }
 
         private void StartDependentServices(CancellationToken token)
         {
             this.bluetoothService.SetStartMessage(new StartBluetoothMessage { DeviceId = this.startMessage.HrDeviceMac });
-            this.bluetoothService.RunAsync(token);
+            this.WatchDependentService(this.bluetoothService.RunAsync(token));
             this.saveDataService.SetStartMessage(new StartSaveDataMessage());
-            this.saveDataService.RunAsync(token);
+            this.WatchDependentService(this.saveDataService.RunAsync(token));
             this.uploadDataService.SetStartMessage(new StartUploadDataMessage());
-            this.uploadDataService.RunAsync(token);
+            this.WatchDependentService(this.uploadDataService.RunAsync(token));
 
             this.locationService.SetStartMessage(new StartLocationMessage() { });
-            this.locationService.RunAsync(token);
+            this.WatchDependentService(this.locationService.RunAsync(token));
+        }
+
+        private async void WatchDependentService(Task service)
+        {
+            try
+            {
+                await service;
+            }
+            catch (Exception e)
+            {
+                this.loggingService.Error(e, $"{this.GetType().Name} dependent service failed");
+                this.messenger.Send(new ErrorMessage { Message = e.Message });
+                this.messenger.Send(new StopElsaNixLifeMessage());
+            }
         }
 
         private void InitSubscriptions()

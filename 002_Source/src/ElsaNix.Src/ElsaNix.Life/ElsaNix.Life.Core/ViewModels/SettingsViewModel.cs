@@ -2,6 +2,7 @@ using System;
 using ElsaNix.Life.Core.Services;
 using ElsaNix.Library.ViewModels;
 using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using System.Windows.Input;
 using ElsaNix.Library.Interface;
 using System.Threading.Tasks;
@@ -174,13 +175,14 @@ namespace ElsaNix.Life.Core.ViewModels
                 }
                 else
                 {
+                    var started = IsWorking.Where(x => x).FirstAsync().ToTask();
                     messenger.Send(new StartElsaNixLifeMessage
                     {
                         HrDeviceMac = settings.HrDeviceUuid,
                         UserId = settings.UserId
                     });
 
-                    var isWorking = await IsWorking.Where(x => x).FirstAsync();
+                    var isWorking = await started;
                     settings.IsWorking = isWorking;
                 }
             }
@@ -212,7 +214,7 @@ namespace ElsaNix.Life.Core.ViewModels
                 messenger.Send(new SessionEventMessage()
                 {
                     Type = "Session Event",
-                    Description = "Session Started"
+                    Description = "Session Stopped"
                 });
             }
             catch (Exception e)
