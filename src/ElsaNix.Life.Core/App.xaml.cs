@@ -62,9 +62,9 @@ namespace ElsaNix.Life.Core
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(HandleUnhandledException);
             Container = Bootstrap();
            
-            InitErrorMessageSubscibtion();
-            InitElsaNixLifeServiceSubscibtion();
-            InitAuthenticationSubscibtion();
+            InitErrorMessageSubscription();
+            InitElsaNixLifeServiceSubscription();
+            InitAuthenticationSubscription();
          
             IsInitialized = true;
             Initialized(this, new EventArgs());
@@ -120,7 +120,7 @@ namespace ElsaNix.Life.Core
             }
         }
 
-        private void InitErrorMessageSubscibtion()
+        private void InitErrorMessageSubscription()
         {
             var messenger = Container.GetInstance<IMessenger>();
             var userDialogs = Container.GetInstance<IUserDialogs>();
@@ -140,7 +140,7 @@ namespace ElsaNix.Life.Core
 
 
 
-        private void InitElsaNixLifeServiceSubscibtion()
+        private void InitElsaNixLifeServiceSubscription()
         {
             var messenger = Container.GetInstance<IMessenger>();
             CancellationTokenSource cancellation = null;
@@ -154,7 +154,7 @@ namespace ElsaNix.Life.Core
             messenger.Subscribe<StopElsaNixLifeMessage>(this, (obj, message) => cancellation?.Cancel());
         }
 
-        private void InitAuthenticationSubscibtion()
+        private void InitAuthenticationSubscription()
         {
             var settings = Current.GetInstance<IElsaNixLifeSettings>();
             if (settings.OAuth2Token == null)
@@ -174,7 +174,7 @@ namespace ElsaNix.Life.Core
             });
         }
 
-        public async Task CheckPremissionsAsync()
+        public async Task CheckPermissionsAsync()
         {
             var userDialogs = Container.GetInstance<IUserDialogs>();
             var permissionManager = Container.GetInstance<IPermissionManager>();
@@ -248,7 +248,7 @@ namespace ElsaNix.Life.Core
             Task.Run(async () => {
                 try
                 {
-                    await CheckPremissionsAsync();
+                    await CheckPermissionsAsync();
                     await InitSqlContextAsync();
                 }
                 catch (Exception ex)

@@ -46,14 +46,14 @@ namespace ElsaNix.Life.Core.Common
         {
             if (this.authenticator != null)
             {
-                this.authenticator.Completed -= this.OnCompetedAuthentication();
+                this.authenticator.Completed -= this.OnCompletedAuthentication();
                 this.authenticator.Error -= this.OnErrorAuthentication();
             }
 
             this.presenter = new OAuthLoginPresenter();
             this.authenticator = this.GetOAuth2Authenticator();
 
-            this.authenticator.Completed += this.OnCompetedAuthentication();
+            this.authenticator.Completed += this.OnCompletedAuthentication();
             this.authenticator.Error += this.OnErrorAuthentication();
         }
 
@@ -70,7 +70,7 @@ namespace ElsaNix.Life.Core.Common
             };
         }
 
-        private EventHandler<AuthenticatorCompletedEventArgs> OnCompetedAuthentication()
+        private EventHandler<AuthenticatorCompletedEventArgs> OnCompletedAuthentication()
         {
             return async (a, e) =>
             {

@@ -70,7 +70,7 @@ namespace ElsaNix.Life.Core.Common
       /// <summary>
       /// The heart rate device selector window title
       /// </summary>
-      public const string HeerRateDeviceSelectorTitle = "Выбор Датчика";
+      public const string HeartRateDeviceSelectorTitle = "Выбор Датчика";
       /// <summary>
       /// The bluetooth is not supported
       /// </summary>

@@ -12,7 +12,7 @@ namespace ElsaNix.Life.Core.Common
 
         private string defaultApiAddress = "https://api.example/api/v1";
 
-        private int defaultIntervalPerPakage = 30000;
+        private int defaultIntervalsPerPackage = 30000;
 
         public Guid HrDeviceUuid
         {
@@ -28,7 +28,7 @@ namespace ElsaNix.Life.Core.Common
 
         public int IntervalsPerPackage
         {
-            get => this.appSettings.GetValueOrDefault(nameof(this.IntervalsPerPackage), this.defaultIntervalPerPakage);
+            get => this.appSettings.GetValueOrDefault(nameof(this.IntervalsPerPackage), this.defaultIntervalsPerPackage);
             set => this.appSettings.AddOrUpdateValue(nameof(this.IntervalsPerPackage), value);
         }
 

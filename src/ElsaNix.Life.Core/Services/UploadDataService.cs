@@ -53,7 +53,7 @@ namespace ElsaNix.Life.Core.Services
             {
                 try
                 {
-                    await this.WaitUntillSyncTimeAsync(20000, token);
+                    await this.WaitUntilSyncTimeAsync(20000, token);
                     await this.uploader.UploadAsync(token);
                     messenger.Send(new InfoUploadDataMessage
                     {
@@ -72,7 +72,7 @@ namespace ElsaNix.Life.Core.Services
         }
 
 
-        private async Task WaitUntillSyncTimeAsync(int waitMilliseconds, CancellationToken token)
+        private async Task WaitUntilSyncTimeAsync(int waitMilliseconds, CancellationToken token)
         {
             try
             {

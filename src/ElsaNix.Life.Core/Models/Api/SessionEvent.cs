@@ -5,11 +5,11 @@ namespace ElsaNix.Life.Core.Models.Api
 {
     public class SessionEvent
     {
-        public SessionEvent(ElsaNix.Library.Models.SessionEvent sesisonEvent)
+        public SessionEvent(ElsaNix.Library.Models.SessionEvent sessionEvent)
         {
-            this.StartTimestamp = sesisonEvent.RecivedTime.ToUnixTimeMilliseconds();
-            this.Description = sesisonEvent.Description;
-            this.Type = sesisonEvent.Type;
+            this.StartTimestamp = sessionEvent.RecivedTime.ToUnixTimeMilliseconds();
+            this.Description = sessionEvent.Description;
+            this.Type = sessionEvent.Type;
 
         }
 

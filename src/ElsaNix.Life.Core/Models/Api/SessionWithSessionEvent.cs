@@ -7,10 +7,10 @@ namespace ElsaNix.Life.Core.Models.Api
 {
     public class SessionWithSessionEvent
     {
-        public SessionWithSessionEvent(Session session, IEnumerable<ElsaNix.Library.Models.SessionEvent> sesisonEvents)
+        public SessionWithSessionEvent(Session session, IEnumerable<ElsaNix.Library.Models.SessionEvent> sessionEvents)
         {
             this.UserId = session.UserId;
-            this.SesssionEvents = sesisonEvents.Select(x => new SessionEvent(x)).ToList();
+            this.SessionEvents = sessionEvents.Select(x => new SessionEvent(x)).ToList();
             this.StartTimestamp = session.StartTime.ToUnixTimeMilliseconds();
         }
         [JsonProperty(PropertyName = "sessionTimestamp")]
@@ -20,6 +20,6 @@ namespace ElsaNix.Life.Core.Models.Api
         public string UserId { get; set; }
 
         [JsonProperty(PropertyName = "events")]
-        public List<SessionEvent> SesssionEvents { get; set; }
+        public List<SessionEvent> SessionEvents { get; set; }
     }
 }
