@@ -5,6 +5,7 @@ using ElsaNix.Library.Interface;
 using ElsaNix.Library.Interface.ApplicationInfrostructure;
 using ElsaNix.Library.Services;
 using ElsaNix.Library.ViewModels;
+using ElsaNix.Life.Core.Common;
 using Plugin.BluetoothLE;
 using Plugin.Geolocator.Abstractions;
 using Reactive.Bindings;
@@ -54,7 +55,7 @@ namespace ElsaNix.Life.Core.ViewModels
 
             this.appState.WhenBackgrounding().Subscribe(_ => StopScan(), ex => loggingService.Error(ex.Message));
 
-            Title.Value = "Выбор Датчика";
+            Title.Value = Constants.Messages.HeartRateDeviceSelectorTitle;
         }
 
         async void ExecuteLoadDevicesCommand()
@@ -63,7 +64,7 @@ namespace ElsaNix.Life.Core.ViewModels
 
             if (this.adapter.Status != AdapterStatus.PoweredOn)
             {
-                await userDialog.AlertAsync("Bluetooth не работает. Пожалуйста, вклдчите Bluetooth и попробуйте еще раз.");
+                await userDialog.AlertAsync(Constants.Messages.BluetoothIsNotWorkingPleaseTurnOnBluetoothAndTryAgain);
 
                 IsBusy.Value = false;
                 return;

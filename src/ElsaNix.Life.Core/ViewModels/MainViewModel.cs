@@ -67,7 +67,7 @@ namespace ElsaNix.Life.Core.ViewModels
             DeviceName = CreateDeviceNameReactiveProperty();
             DeviceStatus = CreateDeviceStatusReactiveProperty();
 
-            Title.Value = "Измерение";
+            Title.Value = Constants.Messages.MainTitle;
 
             appState
                 .WhenResuming()
@@ -118,7 +118,7 @@ namespace ElsaNix.Life.Core.ViewModels
 
                     return () => { };
                 })
-                .Window(3)
+                .Window(Constants.RrIntervalWindow)
                 .Select(window => window.Average())
                 .SelectMany(averageSequence => averageSequence)
                 .Select(x => (int) (60000 / x));

@@ -64,7 +64,7 @@ namespace ElsaNix.Life.Core.ViewModels
                 ExecuteStartAndStopCommand();
             });
 
-            Title.Value = "Настройки";
+            Title.Value = Constants.Messages.SettingsTitle;
 
             IsWorking = CreateIsWorkingReactiveProperty();
             LastSaveDateTimeOffset = CreateLastSaveDateTimeOffsetReactiveProperty();
@@ -231,12 +231,12 @@ namespace ElsaNix.Life.Core.ViewModels
         {
             if (adapter.Status == AdapterStatus.Unsupported)
             {
-                await userDialogs.AlertAsync("Bluetooth не поддерживается", "Сообщение");
+                await userDialogs.AlertAsync(Constants.Messages.BluetoothIsNotSupported, "Сообщение");
                 return false;
             }
             else if (adapter.Status == AdapterStatus.PoweredOff)
             {
-                await userDialogs.AlertAsync("Bluetooth выключен", "Сообщение");
+                await userDialogs.AlertAsync(Constants.Messages.BluetoothIsOff, "Сообщение");
                 return false;
             }
 

@@ -12,7 +12,7 @@ namespace ElsaNix.Life.Core.Views
 
             var webView = new WebView
             {
-                Source = $"https://history.example/mobileview/#/user/{name}",
+                Source = string.Format(Constants.HistoryUrl, name),
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
 

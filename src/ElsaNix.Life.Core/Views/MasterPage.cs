@@ -1,3 +1,4 @@
+using ElsaNix.Life.Core.Common;
 using System;
 using Xamarin.Forms;
 
@@ -14,32 +15,32 @@ namespace ElsaNix.Life.Core.Views
                 case Device.iOS:
                     Homelayout = new MainPage
                     {
-                        Title = "Измерение"
+                        Title = Constants.Messages.MainTitle
                     };
                     Settings = new SettingsPage
                     {
-                        Title = "Настройки"
+                        Title = Constants.Messages.SettingsTitle
                     };
                     History = new HistoryPage
                     {
-                        Title = "История"
+                        Title = Constants.Messages.HistoryTitle
                     };
-                    Homelayout.Icon = "house_outline.png";
-                    Settings.Icon = "settings.png";
-                    History.Icon = "medical_history.png";
+                    Homelayout.Icon = Constants.Images.HouseOutline;
+                    Settings.Icon = Constants.Images.Settings;
+                    History.Icon = Constants.Images.MedicalHistory;
                     break;
                 default:
                     Homelayout = new MainPage
                     {
-                        Title = "Измерение"
+                        Title = Constants.Messages.MainTitle
                     };
                     Settings = new SettingsPage
                     {
-                        Title = "Настройки"
+                        Title = Constants.Messages.SettingsTitle
                     };
                     History = new HistoryPage
                     {
-                        Title = "История"
+                        Title = Constants.Messages.HistoryTitle
                     };
                     break;
             }
