@@ -59,7 +59,7 @@ namespace ElsaNix.Life.Core
 
         public App()
         {
-            AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(HandleUnhandledException);
+            AppDomain.CurrentDomain.UnhandledException += HandleUnhandledException;
             Container = Bootstrap();
            
             InitErrorMessageSubscription();
@@ -96,18 +96,12 @@ namespace ElsaNix.Life.Core
 
         public Page GetLoginPage()
         {
-            var page = (Device.RuntimePlatform == Device.iOS) ?
-                (Page)new LoginPage() :
-                new LoginPage();
-            return page;
+            return new LoginPage();
         }
 
         public Page GetMasterPage()
         {
-            var page = (Device.RuntimePlatform == Device.iOS) ?
-               (Page)new NavigationPage(new MasterPage()) :
-               new NavigationPage(new MasterPage());
-            return page;
+            return new NavigationPage(new MasterPage());
         }
 
         private void InitAppCenter()
@@ -168,7 +162,7 @@ namespace ElsaNix.Life.Core
                 {
                     if (status)
                         Xamarin.Forms.Application.Current.MainPage = GetMasterPage();
-                    else if (!status)
+                    else
                         Xamarin.Forms.Application.Current.MainPage = GetLoginPage();
                 });
             });

@@ -136,9 +136,7 @@ namespace ElsaNix.Life.Core.ViewModels
                     {
                         if (message.Message is DeviceInfoDataMessage deviceData)
                         {
-                            var sb = new System.Text.StringBuilder();
-                            sb.Append($"{deviceData.Name} ");
-                            o.OnNext(sb.ToString());
+                            o.OnNext($"{deviceData.Name} ");
                         }
                     });
 

@@ -92,7 +92,7 @@ namespace ElsaNix.Life.Core.ViewModels
 
         public void NotifyUpdates()
         {
-            messenger.Send<RequestServiceMessage>(new RequestServiceMessage());
+            messenger.Send(new RequestServiceMessage());
         }
 
         private ReadOnlyReactiveProperty<bool> CreateIsWorkingReactiveProperty()
@@ -182,8 +182,7 @@ namespace ElsaNix.Life.Core.ViewModels
                         UserId = settings.UserId
                     });
 
-                    var isWorking = await started;
-                    settings.IsWorking = isWorking;
+                    settings.IsWorking = await started;
                 }
             }
             catch (Exception e)
@@ -208,8 +207,7 @@ namespace ElsaNix.Life.Core.ViewModels
             try
             {
                 messenger.Send(new StopElsaNixLifeMessage());
-                var isWorking = await IsWorking.Where(x => !x).FirstAsync();
-                settings.IsWorking = isWorking;
+                settings.IsWorking = await IsWorking.Where(x => !x).FirstAsync();
 
                 messenger.Send(new SessionEventMessage()
                 {
