@@ -125,6 +125,19 @@ namespace ElsaNix.Life.Tests
             }
         }
 
+        [Fact]
+        public async Task DeletingASessionDeletesItsRows()
+        {
+            await this.AddIntervalsAsync(1);
+            await this.context.InsertAsync(new Position { SessionId = this.session.Id, RecivedTime = this.session.StartTime });
+            await this.context.InsertAsync(new SessionEvent { SessionId = this.session.Id, RecivedTime = this.session.StartTime });
+
+            await this.context.DeleteAsync(this.session);
+
+            Assert.Equal(0, await this.context.Table<Session>().CountAsync());
+            Assert.Equal(0, await this.context.Table<HrInterval>().CountAsync() + await this.context.Table<Position>().CountAsync() + await this.context.Table<SessionEvent>().CountAsync());
+        }
+
         private class Offline : IConnectivity
         {
             public bool IsConnected => false;

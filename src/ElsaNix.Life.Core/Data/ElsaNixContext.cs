@@ -42,6 +42,8 @@ namespace ElsaNix.Life.Core.Data
         private async Task<int> DeleteSessionAsync(Session session)
         {
             var result = await this.dataBase.ExecuteAsync("DELETE FROM HrIntervals WHERE SessionId = ?", session.Id);
+            result += await this.dataBase.ExecuteAsync("DELETE FROM SessionEvents WHERE SessionId = ?", session.Id);
+            result += await this.dataBase.ExecuteAsync("DELETE FROM Positions WHERE SessionId = ?", session.Id);
             result += await this.dataBase.DeleteAsync(session);
             this.loggingService.Debug($"Session {session.Id} was deleted in the Sqlite");
 
