@@ -11,6 +11,7 @@ using ElsaNix.Library.Interface;
 using ElsaNix.Library.Models;
 using ElsaNix.Library.Services;
 using ElsaNix.Life.Core.Common.Fakes;
+using ElsaNix.Life.Core.Common.Messages;
 using ElsaNix.Life.Core.ViewModels;
 using ElsaNix.Life.Core.Views;
 using Plugin.Geolocator.Abstractions;
@@ -80,6 +81,25 @@ namespace ElsaNix.Life.Tests
                 Assert.False(settingsViewModel.IsWorking.Value);
                 Assert.Contains("Session Stopped", events);
                 await Support.Eventually(() => !mainViewModel.DeviceStatus.Value);
+            }
+        }
+
+        [Fact]
+        public async Task ASecondStartMessageReplacesTheRunningServiceSoStopEndsMonitoring()
+        {
+            var settings = Support.Settings(signedIn: true);
+            using (var app = new TestApp())
+            {
+                var settingsViewModel = (SettingsViewModel)app.Get<ISettingsViewModel>();
+                var messenger = app.Get<IMessenger>();
+                messenger.Send(new StartElsaNixLifeMessage { HrDeviceMac = FakeConstants.FakeDeviceId });
+                messenger.Send(new StartElsaNixLifeMessage { HrDeviceMac = FakeConstants.FakeDeviceId });
+
+                messenger.Send(new StopElsaNixLifeMessage());
+
+                await Support.Eventually(() => !settingsViewModel.IsWorking.Value);
+                settingsViewModel.NotifyUpdates();
+                Assert.False(settingsViewModel.IsWorking.Value);
             }
         }
 

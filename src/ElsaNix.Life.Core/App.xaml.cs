@@ -140,6 +140,7 @@ namespace ElsaNix.Life.Core
             CancellationTokenSource cancellation = null;
             messenger.Subscribe<StartElsaNixLifeMessage>(this, (obj, message) =>
             {
+                cancellation?.Cancel();
                 cancellation = new CancellationTokenSource();
                 var service = Container.GetInstance<IElsaNixLifeService>();
                 service.SetStartMessage(message);
