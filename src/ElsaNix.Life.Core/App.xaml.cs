@@ -138,13 +138,20 @@ namespace ElsaNix.Life.Core
         {
             var messenger = Container.GetInstance<IMessenger>();
             CancellationTokenSource cancellation = null;
-            messenger.Subscribe<StartElsaNixLifeMessage>(this, (obj, message) =>
+            messenger.Subscribe<StartElsaNixLifeMessage>(this, async (obj, message) =>
             {
                 cancellation?.Cancel();
                 cancellation = new CancellationTokenSource();
                 var service = Container.GetInstance<IElsaNixLifeService>();
                 service.SetStartMessage(message);
-                service.RunAsync(cancellation.Token);
+                try
+                {
+                    await service.RunAsync(cancellation.Token);
+                }
+                catch (Exception ex)
+                {
+                    Crashes.TrackError(ex);
+                }
             });
             messenger.Subscribe<StopElsaNixLifeMessage>(this, (obj, message) => cancellation?.Cancel());
         }
