@@ -4,14 +4,17 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using ElsaNix.Library.Common;
 using ElsaNix.Library.Common.Errors;
 using ElsaNix.Library.Common.Interfaces;
 using ElsaNix.Library.Common.Messages;
 using ElsaNix.Library.Interface;
 using ElsaNix.Library.Models;
 using ElsaNix.Library.Services;
+using ElsaNix.Life.Core.Common;
 using ElsaNix.Life.Core.Common.Fakes;
 using ElsaNix.Life.Core.Common.Messages;
+using ElsaNix.Life.Core.Services;
 using ElsaNix.Life.Core.ViewModels;
 using ElsaNix.Life.Core.Views;
 using Plugin.Geolocator.Abstractions;
@@ -199,17 +202,30 @@ namespace ElsaNix.Life.Tests
             Assert.False(string.IsNullOrEmpty(error.Message));
         }
 
+        [Fact]
+        public async Task LocationThatCannotStartLeavesNoHandlersOnTheGeolocator()
+        {
+            var geolocator = new DisabledGeolocator();
+            var service = new LocationService(new FormsMessenger(), new TestClock(), new FakeSmartLampSettings { LocationSettings = new LocationSettings() }, null, new LoggingServiceImplementation(), geolocator, null);
+
+            await Assert.ThrowsAsync<InvalidOperationException>(() => service.RunAsync(CancellationToken.None));
+
+            Assert.Equal(0, geolocator.Handlers);
+        }
+
         private class DisabledGeolocator : IGeolocator
         {
-            public event EventHandler<PositionEventArgs> PositionChanged { add { } remove { } }
+            public int Handlers { get; private set; }
 
-            public event EventHandler<PositionErrorEventArgs> PositionError { add { } remove { } }
+            public event EventHandler<PositionEventArgs> PositionChanged { add { this.Handlers++; } remove { this.Handlers--; } }
+
+            public event EventHandler<PositionErrorEventArgs> PositionError { add { this.Handlers++; } remove { this.Handlers--; } }
 
             public bool IsGeolocationAvailable => true;
 
             public bool IsGeolocationEnabled => false;
 
-            public Task<bool> StartListeningAsync(TimeSpan minimumTime, double minimumDistance, bool includeHeading = false, ListenerSettings listenerSettings = null) => Task.FromResult(false);
+            public Task<bool> StartListeningAsync(TimeSpan minimumTime, double minimumDistance, bool includeHeading = false, ListenerSettings listenerSettings = null) => Task.FromException<bool>(new InvalidOperationException("Location permission denied"));
 
             public Task<bool> StopListeningAsync() => Task.FromResult(true);
         }

@@ -53,27 +53,33 @@ namespace ElsaNix.Life.Core.Services
 
             this.geolocator.PositionChanged += this.CrossGeolocator_Current_PositionChanged;
             this.geolocator.PositionError += this.CrossGeolocator_Current_PositionError;
-            var settings = this.settings.LocationSettings;
-
-            if (await this.geolocator.StartListeningAsync(TimeSpan.FromMilliseconds(settings.MinimumTimeInMilliseconds), settings.MinimumDistance, settings.IncludeHeading,
-                                                          new ListenerSettings
-                                                          {
-                                                              ActivityType = settings.ActivityType,
-                                                              AllowBackgroundUpdates = settings.AllowBackgroundUpdates,
-                                                              DeferLocationUpdates = settings.DeferLocationUpdates,
-                                                              DeferralDistanceMeters = settings.DeferralDistanceMeters,
-                                                              DeferralTime = TimeSpan.FromMilliseconds(settings.DeferralTimeInMilliseconds),
-                                                              ListenForSignificantChanges = settings.ListenForSignificantChanges,
-                                                              PauseLocationUpdatesAutomatically = settings.PauseLocationUpdatesAutomatically
-                                                          }))
+            try
             {
-                this.tracking = true;
-            }
+                var settings = this.settings.LocationSettings;
 
-            await token.WhenCanceled();
-            await this.geolocator.StopListeningAsync();
-            this.loggingService.Debug($"{this.GetType().Name} RunAsync Canceled");
-            this.Dispose();
+                if (await this.geolocator.StartListeningAsync(TimeSpan.FromMilliseconds(settings.MinimumTimeInMilliseconds), settings.MinimumDistance, settings.IncludeHeading,
+                                                              new ListenerSettings
+                                                              {
+                                                                  ActivityType = settings.ActivityType,
+                                                                  AllowBackgroundUpdates = settings.AllowBackgroundUpdates,
+                                                                  DeferLocationUpdates = settings.DeferLocationUpdates,
+                                                                  DeferralDistanceMeters = settings.DeferralDistanceMeters,
+                                                                  DeferralTime = TimeSpan.FromMilliseconds(settings.DeferralTimeInMilliseconds),
+                                                                  ListenForSignificantChanges = settings.ListenForSignificantChanges,
+                                                                  PauseLocationUpdatesAutomatically = settings.PauseLocationUpdatesAutomatically
+                                                              }))
+                {
+                    this.tracking = true;
+                }
+
+                await token.WhenCanceled();
+                await this.geolocator.StopListeningAsync();
+                this.loggingService.Debug($"{this.GetType().Name} RunAsync Canceled");
+            }
+            finally
+            {
+                this.Dispose();
+            }
         }
 
         private void CrossGeolocator_Current_PositionChanged(object sender, PositionEventArgs e)
