@@ -36,10 +36,11 @@ namespace ElsaNix.Life.Tests
         }
 
         [Fact]
-        public async Task WithATokenTheAppStartsOnTheTabsAndSettingsOpensTheSensorList()
+        public async Task WithATokenTheAppStartsOnTheTabsAndSettingsOpensTheSensorListWhoseScanEndsWithThePage()
         {
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
             Support.Settings(signedIn: true);
-            using (new TestApp())
+            using (var app = new TestApp())
             {
                 var navigation = Assert.IsType<NavigationPage>(Application.Current.MainPage);
                 var tabs = Assert.IsType<MasterPage>(navigation.CurrentPage);
@@ -51,8 +52,12 @@ namespace ElsaNix.Life.Tests
 
                 await Support.Eventually(() => navigation.CurrentPage is DeviceSelectorPage);
                 Assert.NotNull(navigation.CurrentPage.FindByName<ListView>("devicesListView"));
+                var selector = (DeviceSelectorViewModel)app.Get<IDeviceSelectorViewModel>();
+                ((StackLayout)((ContentPage)navigation.CurrentPage).Content).Children.OfType<Button>().Single(x => x.Text == "Поиск").SendClicked();
+                await Support.Eventually(() => selector.IsScanning.Value);
                 await navigation.PopAsync();
                 Assert.Same(tabs, navigation.CurrentPage);
+                Assert.False(selector.IsScanning.Value);
             }
         }
 

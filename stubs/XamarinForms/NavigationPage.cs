@@ -62,6 +62,7 @@ namespace Xamarin.Forms
                 this.stack.RemoveAt(this.stack.Count - 1);
             }
 
+            popped.SendDisappearing();
             this.CurrentPage.SendAppearing();
             return Task.FromResult(popped);
         }

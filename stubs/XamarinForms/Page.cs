@@ -1,4 +1,4 @@
-// Stands in for Xamarin.Forms: Page, its title, icon, appearing and the navigation of its enclosing NavigationPage.
+// Stands in for Xamarin.Forms: Page, its title, icon, appearing, disappearing and the navigation of its enclosing NavigationPage.
 using System;
 using System.Threading.Tasks;
 
@@ -23,6 +23,15 @@ namespace Xamarin.Forms
         }
 
         protected virtual void OnAppearing()
+        {
+        }
+
+        public void SendDisappearing()
+        {
+            this.OnDisappearing();
+        }
+
+        protected virtual void OnDisappearing()
         {
         }
 

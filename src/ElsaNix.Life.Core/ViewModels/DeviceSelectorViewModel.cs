@@ -80,7 +80,7 @@ namespace ElsaNix.Life.Core.ViewModels
         }
 
        
-        private void StopScan()
+        public void StopScan()
         {
             this.scan?.Dispose();
             this.adapter.StopScan();

@@ -6,5 +6,7 @@ namespace ElsaNix.Life.Core.ViewModels
     public interface IDeviceSelectorViewModel : IViewModel, IDisposable
     {
         void SelectDevice(DeviceViewModel device);
+
+        void StopScan();
     }
 }

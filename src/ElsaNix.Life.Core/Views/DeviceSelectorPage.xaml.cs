@@ -35,5 +35,11 @@ namespace ElsaNix.Life.Core.Views
         {
             base.OnAppearing();
         }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            viewModel.StopScan();
+        }
     }
 }

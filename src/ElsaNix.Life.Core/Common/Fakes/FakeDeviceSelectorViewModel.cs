@@ -46,6 +46,13 @@ namespace ElsaNix.Life.Core.Common.Fakes
     {
     }
 
+    /// <summary>
+    /// Stops the scan.
+    /// </summary>
+    public void StopScan()
+    {
+    }
+
     /// <inheritdoc/>
     public void Dispose()
     {
