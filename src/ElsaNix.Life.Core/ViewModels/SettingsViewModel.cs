@@ -241,9 +241,9 @@ namespace ElsaNix.Life.Core.ViewModels
             return true;
         }
 
-        private void ExecuteLogOutCommand()
+        private async void ExecuteLogOutCommand()
         {
-            Stop();
+            await Stop();
             authenticationService.LogOut();
         }
 
