@@ -175,8 +175,8 @@ namespace ElsaNix.Life.Core.Common
             request.Headers.Add("Authorization", $"Bearer {accessToken}");
             request.Headers.TryAddWithoutValidation("Content-Type", "x-www-form-urlencoded");
 
-            var response = client.SendAsync(request);
-            string content = await response.Result.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
+            var response = await client.SendAsync(request);
+            string content = await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
             return JsonConvert.DeserializeObject<UserInformation>(content, new JsonSerializerSettings()
             {
                 ContractResolver = new CamelCasePropertyNamesContractResolver()
