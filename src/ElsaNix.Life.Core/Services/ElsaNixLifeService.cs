@@ -76,7 +76,7 @@ namespace ElsaNix.Life.Core.Services
             Observable.Interval(TimeSpan.FromHours(1)).Subscribe(x =>
             {
                 Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Serivce is working", new System.Collections.Generic.Dictionary<string, string>() {
-                    { "userId", this.settings.UserInformation.UserName }, { "duration", x.ToString() }, { "isconnected", this.bluetoothService.IsConnected ? "connected" : "diconnected" }
+                    { "userId", this.settings.UserInformation?.UserName }, { "duration", x.ToString() }, { "isconnected", this.bluetoothService.IsConnected ? "connected" : "diconnected" }
                 });
             }).AddTo(dispose);
 
