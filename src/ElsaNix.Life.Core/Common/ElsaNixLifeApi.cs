@@ -28,6 +28,8 @@ namespace ElsaNix.Life.Core.Common
 
         private readonly IConnectivity connectivity;
 
+        private readonly HttpMessageHandler handler = new HttpClientHandler();
+
         public ElsaNixLifeApi(IElsaNixLifeSettings settings, ILoggingService loggingService, IConnectivity connectivity)
         {
             BaseApiAddress = settings.BaseApiAddress;
@@ -39,7 +41,7 @@ namespace ElsaNix.Life.Core.Common
 
         public IElsaNixLifeRefitApi CreateApi()
         {
-            return RestService.For<IElsaNixLifeRefitApi>(new HttpClient { BaseAddress = new Uri(BaseApiAddress) }, new RefitSettings(new NewtonsoftJsonContentSerializer()));
+            return RestService.For<IElsaNixLifeRefitApi>(new HttpClient(this.handler, false) { BaseAddress = new Uri(BaseApiAddress) }, new RefitSettings(new NewtonsoftJsonContentSerializer()));
         }
 
         public async Task<DefaultResponse> UploadAsync<T>(Session session, IEnumerable<T> entities, CancellationToken token) where T : IEntity, ISessionEntity, new()
