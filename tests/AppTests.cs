@@ -200,6 +200,23 @@ namespace ElsaNix.Life.Tests
         }
 
         [Fact]
+        public void ADisposedMainViewModelNoLongerAsksForUpdatesOnResume()
+        {
+            Support.Settings(signedIn: true);
+            using (var app = new TestApp())
+            {
+                var requests = 0;
+                app.Get<IMainViewModel>().Dispose();
+                app.Get<IMessenger>().Subscribe<RequestServiceMessage>(this, (obj, message) => requests++);
+
+                app.App.SendResume();
+
+                app.Get<IMessenger>().Unsubscribe<RequestServiceMessage>(this);
+                Assert.Equal(0, requests);
+            }
+        }
+
+        [Fact]
         public async Task DisabledLocationIsAPermissionError()
         {
             var error = await Assert.ThrowsAsync<PermissionException>(() => new PermissionManager(new DisabledGeolocator()).CheckAsync());

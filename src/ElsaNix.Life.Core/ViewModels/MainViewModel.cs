@@ -89,7 +89,7 @@ namespace ElsaNix.Life.Core.ViewModels
             authenticationService.WhenAuthenticationChanged.Subscribe(status =>
             {
                 UserName.Value = settings.UserInformation?.FullName;
-            });
+            }).AddTo(disposables);
         }
 
         public void NotifyUpdates()
@@ -201,6 +201,7 @@ namespace ElsaNix.Life.Core.ViewModels
         {
             messenger.Unsubscribe<InfoServiceMessage>(this);
             messenger.Unsubscribe<DeviceMessage>(this);
+            disposables.Dispose();
         }
     }
 }
