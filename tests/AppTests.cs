@@ -95,7 +95,7 @@ namespace ElsaNix.Life.Tests
         [Fact]
         public async Task ASecondStartMessageReplacesTheRunningServiceSoStopEndsMonitoring()
         {
-            var settings = Support.Settings(signedIn: true);
+            Support.Settings(signedIn: true);
             using (var app = new TestApp())
             {
                 var settingsViewModel = (SettingsViewModel)app.Get<ISettingsViewModel>();
